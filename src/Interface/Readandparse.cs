@@ -8,7 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using UnrealHub.Procedure;
-using UnrealHub.Procedure.Parse;
+using static UnrealHub.Procedure.Parse;
 using Console = System.Console;
 using MessageBox = System.Windows.MessageBox;
 

@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using UnrealHub.Interface;
 using UnrealHub.Procedure;
 using Application = System.Windows.Application;
 

@@ -146,7 +146,7 @@ namespace UnrealHub.UsrUI
             var readandparse = new Readandparse();
             
 
-            string 解密文件 =  System.IO.File.ReadAllText(数据文件路径);
+            string 解密文件 = Readandparse.读取_加密文件(数据文件路径);
             
             Readandparse.保存_加密文件(解密文件, 数据文件路径);
                 

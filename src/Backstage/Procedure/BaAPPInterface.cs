@@ -14,7 +14,6 @@ using System.Windows;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System.Windows.Resources;
-using static UnrealHub.Procedure.Download;
 using UnrealHub.Procedure;
 using Newtonsoft.Json.Serialization;
 using static UnrealHub.Procedure.Parse;
@@ -646,6 +645,52 @@ namespace UnrealHub.Backstage.Procedure
             {
                 System.Diagnostics.Debug.WriteLine("发生异常: " + ex.ToString());
                 MessageBox.Show($"删除失败: {ex.Message}");
+                return false;
+            }
+        }
+
+        public static async Task<bool> 上传文件(string 接口, string 路径, string 本地文件, string 文件名)
+        {
+            string apiToken = Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
+
+
+            try
+            {
+                using (var client = new HttpClient())
+                using (var 文件流 = File.OpenRead(本地文件))
+                {
+                    client.Timeout = TimeSpan.FromMinutes(30);
+
+                    var formData = new MultipartFormDataContent
+                {
+                    { new StringContent(apiToken), "token" },
+                    { new StringContent(路径), "path" },
+                    { new StreamContent(文件流), "file", 文件名 }
+                };
+
+                    var response = await client.PostAsync(
+                        GARROLIAInterface.API接口 + 接口,
+                        formData
+                    );
+
+                    var responseString = await response.Content.ReadAsStringAsync();
+
+                    // 处理HTTP状态码
+                    System.Diagnostics.Debug.WriteLine("收到响应: " + responseString);
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        throw new Exception($"服务器返回错误: {response.StatusCode}");
+                    }
+
+                    dynamic result = JsonConvert.DeserializeObject(responseString);
+
+                    return (bool)(result.success == true);
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine("发生异常: " + ex.ToString());
+                MessageBox.Show($"上传失败: {ex.Message}");
                 return false;
             }
         }

@@ -7,10 +7,8 @@ using System.Windows;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Data;
-using static UnrealHub.Pages.SubPages.Window游戏管理置入表;
 using UnrealHub.Interface;
 using UnrealHub.Procedure;
-using static UnrealHub.Windows.DownloadVersionInformation;
 
 
 namespace UnrealHub.Backstage.Procedure

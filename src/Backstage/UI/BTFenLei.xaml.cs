@@ -5,6 +5,7 @@ using System.Data;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using UnrealHub.Backstage.Procedure;
 using variable = UnrealHub.Procedure.GARROLIAInterface;
 
 namespace UnrealHub.Backstage.UI

@@ -11,11 +11,7 @@ using System.Windows.Media.Animation;
 
 using UnrealHub.Procedure;
 using System.Windows.Threading;
-using UnrealHub.ControlPanel;
-using UnrealHub.UI;
-using UnrealHub.LocalRun;
 using UnrealHub.Interface;
-using UnrealHub.Strings;
 using UnrealHub.Backstage.Procedure;
 using System.Net.Http.Headers;
 
