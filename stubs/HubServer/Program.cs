@@ -193,8 +193,9 @@ app.MapPost(api + "delete_application_row", async (HttpRequest request) =>
     lock (gate)
     {
         var rows = Table(Field(body, "db"), Field(body, "table"));
+        // Deleting a row that is not there, as the back office does for an item never shared, is no error.
         int removed = rows?.RemoveAll(r => r["应用英文名"]?.ToString() == Field(body, "name")) ?? 0;
-        return Answer(removed > 0, removed > 0 ? "删除成功" : "应用不存在");
+        return Answer(true, removed > 0 ? "删除成功" : "应用不存在");
     }
 });
 

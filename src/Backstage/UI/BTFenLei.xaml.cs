@@ -141,7 +141,7 @@ namespace UnrealHub.Backstage.UI
                 }
 
                 // 删除新生的文件夹
-                await UnrealHub.Backstage.Procedure.BaAPPInterface.删除文件夹(Interface.Readandparse.读取_管理_后台配置().RootDirectory + "/" + (文件夹.Content).ToString());
+                await UnrealHub.Backstage.Procedure.BaAPPInterface.删除文件夹(UnrealHub.Procedure.GARROLIAInterface.官方_根文件夹名字 + "/" + Interface.Readandparse.读取_管理_后台配置().RootDirectory + "/" + (文件夹.Content).ToString());
 
                 // The list is read back from the server, not taken from the local edit, before it
                 // is saved and reloaded.
