@@ -267,7 +267,7 @@ namespace UnrealHub.UsrUI
 
 
 
-                    if (MainWindow.网络 == false) { return; }
+                    if (MainWindow.网络 == false) { _ = 初始化数据内容(); return; }
                     _ = 网络读取();
                 }
 
