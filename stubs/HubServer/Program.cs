@@ -84,7 +84,7 @@ foreach (string path in new[] { "get_Hub_Parameter", "get_SystemConfiguration" }
     });
 }
 
-// A readdata that is a JSON object sets each of its members; any other text sets the one name.
+// readdata becomes the value of the one name.
 foreach (string path in new[] { "authorization", "set_SystemConfiguration" })
 {
     app.MapPost(api + path, async (HttpRequest request) =>
@@ -92,15 +92,7 @@ foreach (string path in new[] { "authorization", "set_SystemConfiguration" })
         var form = await request.ReadFormAsync();
         var developer = Developer(form["token"]);
         if (developer == null || developer["account"]!["user_id"]!.ToString() != form["user_id"]) return Refused();
-        string readdata = form["readdata"].ToString();
-        lock (gate)
-        {
-            var data = developer["data"]!.AsObject();
-            if (readdata.StartsWith('{') && JsonNode.Parse(readdata) is JsonObject members)
-                foreach (var member in members) data[member.Key] = member.Value?.DeepClone();
-            else
-                data[form["name"].ToString()] = readdata;
-        }
+        lock (gate) developer["data"]![form["name"].ToString()] = form["readdata"].ToString();
         return Answer(true, "修改成功");
     });
 }

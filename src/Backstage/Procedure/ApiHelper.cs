@@ -54,6 +54,7 @@ namespace UnrealHub.Backstage.Procedure
                 {
                     return true;
                 }
+                MessageBox.Show("操作失败: " + ex.Message);
                 return false;
             }
         }

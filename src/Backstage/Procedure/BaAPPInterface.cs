@@ -486,6 +486,7 @@ namespace UnrealHub.Backstage.Procedure
                                         System.Windows.MessageBox.Show("删除成功！");
                                         return await 创建开发者根文件夹(名字, 数据服务器地址);
                                     }
+                                    return false;
                                 }
                                 catch (Exception ex)
                                 {

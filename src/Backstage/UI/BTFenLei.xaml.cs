@@ -122,6 +122,7 @@ namespace UnrealHub.Backstage.UI
                 {
                     // 如果没有存在，显示报错.
                     MessageBox.Show("删除数据表失败！", "错误！");
+                    return;
                 }
                 else
                 {
@@ -135,8 +136,7 @@ namespace UnrealHub.Backstage.UI
                     }
                     else
                     {
-                        JObject 更新AI分类授权 = new JObject(new JProperty("space_sort", 去掉要删除的项目));
-                        var updateResult = await UnrealHub.Backstage.Procedure.BaAPPInterface.后端_开发者修改系统信息("2", 更新AI分类授权.ToString());
+                        await BaAPPInterface.后端_开发者修改Hub授权信息("space_sort", 去掉要删除的项目, Interface.Readandparse.读取_管理_验证文件().user_id);
                     }
                 }
 
