@@ -16,7 +16,14 @@ namespace UnrealHub
             List<string> extensions = new List<string>([".garrolia", ".xhsz"]);
             foreach (var item in extensions)
             {
-                UpdateFileTypeAssociation(item);
+                try
+                {
+                    UpdateFileTypeAssociation(item);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // Without administrator rights the file types stay unregistered and the program starts anyway.
+                }
             }
 
         }
@@ -36,8 +43,8 @@ namespace UnrealHub
             {
                 key.SetValue("garrolia", dataFileName);
                 key.SetValue("Content Type", GetContentTypeFromExtension(fileType));
-                key.CreateSubKey("DefaultIcon").SetValue("garrolia", icon);
-                key.CreateSubKey(@"Shell\Open\Command").SetValue("garrolia", pathToExe);
+                using (var iconKey = key.CreateSubKey("DefaultIcon")) iconKey.SetValue("garrolia", icon);
+                using (var commandKey = key.CreateSubKey(@"Shell\Open\Command")) commandKey.SetValue("garrolia", pathToExe);
             }
         }
         private string GetContentTypeFromExtension(string fileType)

@@ -125,6 +125,7 @@ namespace UnrealHub.Interface
             {"LoggedInDevices", "Logged in devices:"},
             {"initialization", "initialization..."},
             {"FileUploadCompleted", "File upload completed"},
+            {"PleaseUploadTheCover", "Please upload the cover"},
             {"UploadCompleted", "Upload completed"},
             {"deploying", "deploying"},
             {"complete", "complete"},

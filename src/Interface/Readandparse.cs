@@ -395,7 +395,7 @@ namespace UnrealHub.Interface
         public static bool 网络(string 地址)
         {
             bool result = false;
-            Ping ping = new Ping();
+            using Ping ping = new Ping();
             PingReply pingReply = null;
             try
             {
@@ -564,7 +564,7 @@ namespace UnrealHub.Interface
         public static async Task<bool> 创建应用(string josn, string 文件服务器, string 数据表名称, string 库名字)
         {
             var info = new LogonDATA();
-            string token = Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
+            string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
             try
             {
@@ -620,7 +620,7 @@ namespace UnrealHub.Interface
         public static async Task<bool> 修改应用(string josn, string name, string 文件服务器, string 数据表名称, string 库名字)
         {
             var info = new LogonDATA();
-            string token = Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
+            string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
             try
             {
@@ -678,7 +678,7 @@ namespace UnrealHub.Interface
         public static async Task<bool> 删除应用(string name, string 文件服务器, string 数据表名称, string 库名字)
         {
             var info = new LogonDATA();
-            string token = Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
+            string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
             try
             {

@@ -17,8 +17,8 @@ namespace UnrealHub.Procedure
 
 
             string wmistr = "SELECT * From Win32_NetworkAdapter";//列出所有网卡
-            ManagementObjectSearcher mos = new ManagementObjectSearcher(wmistr);
-            ManagementObjectCollection moc = mos.Get();
+            using ManagementObjectSearcher mos = new ManagementObjectSearcher(wmistr);
+            using ManagementObjectCollection moc = mos.Get();
             List<string> lisContent = new List<string>();
 
             foreach (ManagementObject mo in moc)
@@ -83,11 +83,11 @@ namespace UnrealHub.Procedure
         public bool NetWorkState(string netWorkName)
         {
             string wmistr = "SELECT * From Win32_NetworkAdapter";//列出所有网卡
-            ManagementObjectSearcher mos = new ManagementObjectSearcher(wmistr);
-            ManagementObjectCollection moc = mos.Get();
+            using ManagementObjectSearcher mos = new ManagementObjectSearcher(wmistr);
+            using ManagementObjectCollection moc = mos.Get();
             foreach (ManagementObject mo in moc)
             {
-                if (mo["Name"].ToString() == netWorkName) return true;
+                if (mo["Name"].ToString() == netWorkName) return mo["NetEnabled"] as bool? == true;
             }
             return false;
         }
@@ -102,8 +102,8 @@ namespace UnrealHub.Procedure
         public ManagementObject NetWork(string networkname)
         {
             string wmistr = "SELECT * From Win32_NetworkAdapter";//列出所有网卡
-            ManagementObjectSearcher mos = new ManagementObjectSearcher(wmistr);
-            ManagementObjectCollection moc = mos.Get();
+            using ManagementObjectSearcher mos = new ManagementObjectSearcher(wmistr);
+            using ManagementObjectCollection moc = mos.Get();
             foreach (ManagementObject mo in moc)
             {
                 if (mo["Name"].ToString() == networkname) return mo;
@@ -115,7 +115,7 @@ namespace UnrealHub.Procedure
 
         public bool 打开网络(string 网络名称)
         {
-            if (NetWorkState(网络名称))
+            if (!NetWorkState(网络名称))
             {
                 if (!EnableNetWork(NetWork(网络名称)))
                 {

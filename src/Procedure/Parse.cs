@@ -672,6 +672,7 @@ namespace UnrealHub.Procedure
                 if (字典.TryGetValue(键, out var 值))
                 {
                     if (值 is bool 布尔值) return 布尔值;
+                    if (值?.ToString() == "1") return true;
                     if (bool.TryParse(值?.ToString(), out var 转换结果)) return 转换结果;
                 }
                 return false;
@@ -712,6 +713,7 @@ namespace UnrealHub.Procedure
                     ["数据API"] = this.数据API,
                     ["接口API"] = this.接口API,
                     ["根目录"] = this.根目录,
+                    ["分类表"] = this.分类表,
                     ["社区Token"] = this.社区Token,
                     ["社区Key"] = this.社区Key,
                     ["分享"] = this.分享

@@ -67,12 +67,19 @@ namespace UnrealHub.Procedure
             CopyDirectory(压缩路径, 临时目录); // 复制源文件夹到临时目录
 
             // 调用7-Zip进行压缩
-            Process process = new Process();
+            using Process process = new Process();
             process.StartInfo.FileName = libPath;
             process.StartInfo.WorkingDirectory = 压缩目录; // 将工作目录设置为上级目录
             // 7-Zip expands "*" relative to the working directory, so the working directory must
             // be the compression folder, not the copy inside it.
-            process.StartInfo.Arguments = $"a -tzip \"{保存路径}\" *"; // *表示压缩上级目录中的所有文件和文件夹
+            process.StartInfo.ArgumentList.Add("a");
+            process.StartInfo.ArgumentList.Add("-tzip");
+            process.StartInfo.ArgumentList.Add(保存路径);
+            process.StartInfo.ArgumentList.Add("*"); // *表示压缩上级目录中的所有文件和文件夹
+            if (!string.IsNullOrEmpty(strPassword))
+            {
+                process.StartInfo.ArgumentList.Add("-p" + strPassword);
+            }
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden; // 隐藏窗口
             process.Start();
 
@@ -90,7 +97,7 @@ namespace UnrealHub.Procedure
             // "D:\out\".
             string 文件路径 = 保存压缩文件的路径.Replace(文件名字带后缀, string.Empty);
             // 使用Windows资源管理器打开文件路径
-            Process.Start("explorer.exe", 文件路径);
+            Process.Start("explorer.exe", 文件路径)?.Dispose();
         }
 
         /// <summary>

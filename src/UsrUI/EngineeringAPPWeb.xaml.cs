@@ -101,10 +101,9 @@ namespace UnrealHub.UsrUI
             }
             else
             {
-                Procedure.Parse.应用参数解析参数 json = Newtonsoft.Json.JsonConvert.DeserializeObject<Procedure.Parse.应用参数解析参数>(数据);
-
                 try
                 {
+                    Procedure.Parse.应用参数解析参数 json = Newtonsoft.Json.JsonConvert.DeserializeObject<Procedure.Parse.应用参数解析参数>(数据);
                     中文名字 = json.中文名;
                     英文名字 = json.英文名;
                     名字显示.Content = 中文名字;
@@ -141,9 +140,9 @@ namespace UnrealHub.UsrUI
                         APPKEY = Readandparse.读取_客户端_授权数据().spaceKey;
                     }
                 }
-                catch (Newtonsoft.Json.JsonException ex)
+                catch (Exception ex)
                 {
-                    // 解析异常处理（例如格式不正确）
+                    // 解析异常处理（例如格式不正确或没有数据）
                     Console.WriteLine("JSON解析失败: " + ex.Message);
                 }
 
@@ -463,7 +462,11 @@ namespace UnrealHub.UsrUI
                 }
             }
 
-            启动按钮.IsEnabled = true;
+            // 未安装时上面的分支已设置按钮状态
+            if (Interface.Readandparse.文件是否存在(本地程序路径))
+            {
+                启动按钮.IsEnabled = true;
+            }
 
         }
         #endregion
@@ -601,7 +604,7 @@ namespace UnrealHub.UsrUI
                 };
 
                 // 启动一个新的进程
-                System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo);
+                using System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo);
                 success = true;
             }
             else

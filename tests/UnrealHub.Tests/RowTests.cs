@@ -33,11 +33,13 @@ namespace UnrealHub.Tests
         }
 
         [Fact]
-        public void SwitchIsOnOnlyForTrue()
+        public void SwitchIsOnForTrueAndOne()
         {
             Assert.True(TileData(new Dictionary<string, object> { ["应用开关"] = "True" }).应用开关);
             Assert.False(TileData(new Dictionary<string, object> { ["应用开关"] = false }).应用开关);
-            Assert.False(TileData(new Dictionary<string, object> { ["应用开关"] = "1" }).应用开关);
+            Assert.True(TileData(new Dictionary<string, object> { ["应用开关"] = "1" }).应用开关);
+            Assert.True(TileData(new Dictionary<string, object> { ["应用开关"] = 1L }).应用开关);
+            Assert.False(TileData(new Dictionary<string, object> { ["应用开关"] = "0" }).应用开关);
             Assert.False(TileData(new Dictionary<string, object>()).应用开关);
         }
     }
