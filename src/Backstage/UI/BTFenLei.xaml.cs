@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Data;
 using System.Threading.Tasks;
