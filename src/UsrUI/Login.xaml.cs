@@ -37,6 +37,12 @@ namespace UnrealHub.UsrUI
             Readandparse.保存_加密文件(await BaAPPInterface.官方_获取数据(), GARROLIAInterface.管理客户端_官方Hub数据);
 
             string 分类 = await BaAPPInterface.读取_开发者_Hub数据("space_sort", Readandparse.读取_管理_验证文件().user_id);
+            if (分类 == null)
+            {
+                MessageBox.Show("读取分类列表失败！", "错误！");
+                登录按钮.IsEnabled = true;
+                return;
+            }
             Readandparse.保存_加密文件(JsonConvert.DeserializeObject<Hub授权>(分类).spacedata, GARROLIAInterface.客户端_主菜单分类);
 
             Window 旧窗口 = Owner;

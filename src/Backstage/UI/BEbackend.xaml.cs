@@ -27,15 +27,26 @@ namespace UnrealHub.Backstage.UI
 
         private async void BEbackend_OnLoaded(object sender, RoutedEventArgs e)
         {
-            await 读取分类列表Async();
+            if (!await 读取分类列表Async())
+            {
+                Close();
+                return;
+            }
             加载分类列表();
             await 刷新存储空间();
         }
 
-        private async Task 读取分类列表Async()
+        // 读取失败时提示并返回 false，分类列表保持不变
+        private async Task<bool> 读取分类列表Async()
         {
             var data = await BaAPPInterface.读取_开发者_Hub数据("space_sort", Readandparse.读取_管理_验证文件().user_id);
+            if (data == null)
+            {
+                MessageBox.Show("读取分类列表失败！", "错误！");
+                return false;
+            }
             读取网络存储分类列表 = JsonConvert.DeserializeObject<Hub授权>(data).spacedata;
+            return true;
         }
 
         public void 加载分类列表()
@@ -123,7 +134,10 @@ namespace UnrealHub.Backstage.UI
             string 分类列表 = 读取网络存储分类列表 == "/" ? "" : 读取网络存储分类列表;
             await BaAPPInterface.后端_开发者修改Hub授权信息("space_sort", 分类列表 + $"{名称},{文件夹},{类型}/", Readandparse.读取_管理_验证文件().user_id);
 
-            await 读取分类列表Async();
+            if (!await 读取分类列表Async())
+            {
+                return;
+            }
             Readandparse.保存_加密文件(读取网络存储分类列表, GARROLIAInterface.客户端_主菜单分类);
             加载分类列表();
         }
