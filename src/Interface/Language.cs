@@ -20,7 +20,6 @@ namespace UnrealHub.Interface
         {
             get
             {
-                GARROLIAInterface garroLiaInterface = new GARROLIAInterface();
                 if (语言 != null)
                 {
                     return 语言;

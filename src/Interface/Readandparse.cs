@@ -18,8 +18,6 @@ namespace UnrealHub.Interface
     {
         public static Hub授权 读取_官方_Hub版本信息配置()
         {
-            GARROLIAInterface configPath = new GARROLIAInterface();
-            APPInterface aPPInterface = new APPInterface();
             if (文件是否存在(GARROLIAInterface.管理客户端_官方Hub数据))
             {
                
@@ -38,7 +36,6 @@ namespace UnrealHub.Interface
         {
             get
             {
-                GARROLIAInterface configPath = new GARROLIAInterface();
                 if (文件是否存在(GARROLIAInterface.TokenKEY))
                 {
                     return 字符串反向(File.ReadAllText(GARROLIAInterface.TokenKEY));
@@ -55,8 +52,6 @@ namespace UnrealHub.Interface
 
         public static Hub授权 读取_客户端_验证文件()
         {
-            APPInterface aPPInterface = new APPInterface();
-            GARROLIAInterface configPath = new GARROLIAInterface();
             if (文件是否存在(GARROLIAInterface.客户端_验证文件))
             {
                 string 内容 = Decode(File.ReadAllText(GARROLIAInterface.客户端_验证文件));
@@ -80,8 +75,6 @@ namespace UnrealHub.Interface
 
         public static Hub授权 读取_客户端_授权数据()
         {
-            APPInterface aPPInterface = new APPInterface();
-            GARROLIAInterface configPath = new GARROLIAInterface();
 
             if (文件是否存在(GARROLIAInterface.客户端_授权数据))
             {
@@ -106,8 +99,6 @@ namespace UnrealHub.Interface
 
         public static 系统页面_配置 读取_客户端_配置()
         {
-            APPInterface aPPInterface = new APPInterface();
-            GARROLIAInterface configPath = new GARROLIAInterface();
             if (文件是否存在(GARROLIAInterface.客户端_配置))
             {
                 string 内容 = Decode(File.ReadAllText(GARROLIAInterface.客户端_配置));
@@ -123,8 +114,6 @@ namespace UnrealHub.Interface
 
         public static Hub授权 读取_管理_验证文件()
         {
-            APPInterface aPPInterface = new APPInterface();
-            GARROLIAInterface configPath = new GARROLIAInterface();
             if (文件是否存在(GARROLIAInterface.管理_验证文件))
             {
                 string 内容 = Decode(File.ReadAllText(GARROLIAInterface.管理_验证文件));
@@ -138,8 +127,6 @@ namespace UnrealHub.Interface
         }
         public static 系统页面_配置 读取_管理_后台配置()
         {
-            APPInterface aPPInterface = new APPInterface();
-            GARROLIAInterface configPath = new GARROLIAInterface();
             if (文件是否存在(GARROLIAInterface.管理_后台配置))
             {
                 string 内容 = Decode(File.ReadAllText(GARROLIAInterface.管理_后台配置));
@@ -157,13 +144,9 @@ namespace UnrealHub.Interface
 
         public static LogonDATA 读取_客户端_用户数据()
         {
-            APPInterface aPPInterface = new APPInterface();
-            GARROLIAInterface configPath = new GARROLIAInterface();
             if (文件是否存在(GARROLIAInterface.客户端_用户数据))
             {
-                LogonDATA detail = new LogonDATA();
-                
-                detail = Newtonsoft.Json.JsonConvert.DeserializeObject<LogonDATA>(读取_加密文件(GARROLIAInterface.客户端_用户数据));
+                LogonDATA detail = Newtonsoft.Json.JsonConvert.DeserializeObject<LogonDATA>(读取_加密文件(GARROLIAInterface.客户端_用户数据));
 
                 return detail;
             }
@@ -174,7 +157,6 @@ namespace UnrealHub.Interface
 
         public static string 读取_客户端_主菜单分类()
         {
-            GARROLIAInterface configPath = new GARROLIAInterface();
             string 内容 = 读取_加密文件(GARROLIAInterface.客户端_主菜单分类);
             if (内容 == "/" || 内容 == "" || 内容 == "0")
             {
@@ -563,7 +545,6 @@ namespace UnrealHub.Interface
 
         public static async Task<bool> 创建应用(string josn, string 文件服务器, string 数据表名称, string 库名字)
         {
-            var info = new LogonDATA();
             string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
             try
@@ -619,7 +600,6 @@ namespace UnrealHub.Interface
 
         public static async Task<bool> 修改应用(string josn, string name, string 文件服务器, string 数据表名称, string 库名字)
         {
-            var info = new LogonDATA();
             string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
             try
@@ -677,7 +657,6 @@ namespace UnrealHub.Interface
 
         public static async Task<bool> 删除应用(string name, string 文件服务器, string 数据表名称, string 库名字)
         {
-            var info = new LogonDATA();
             string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
             try

@@ -327,16 +327,12 @@ namespace UnrealHub.Procedure
                 string API;
 
 
-                Hub授权 授权Data = null;
-
                 if (UnrealHub.Interface.Readandparse.文件是否存在(GARROLIAInterface.客户端_验证文件))
                 {
-                    授权Data = UnrealHub.Interface.Readandparse.读取_客户端_授权数据();
                     API = "http://" + UnrealHub.Interface.Readandparse.读取_客户端_授权数据().spaceurl;
                 }
                 else if (UnrealHub.Interface.Readandparse.文件是否存在(GARROLIAInterface.管理_验证文件))
                 {
-                    授权Data = UnrealHub.Interface.Readandparse.读取_管理_验证文件();
                     API = "http://" + UnrealHub.Interface.Readandparse.读取_管理_验证文件().spaceurl;
                 }
                 else
@@ -365,7 +361,6 @@ namespace UnrealHub.Procedure
                     授权Data = UnrealHub.Interface.Readandparse.读取_管理_验证文件();
                 }
 
-                API = API接口 + 读取Hub数据接口;
                 if (授权Data.spaceurl == 官方_API接口)
                 {
                     if (UnrealHub.Interface.Readandparse.读取_客户端_用户数据().user_id == 1)
@@ -406,7 +401,6 @@ namespace UnrealHub.Procedure
                     授权Data = UnrealHub.Interface.Readandparse.读取_管理_验证文件();
                 }
 
-                API = API接口 + 修改Hub数据接口;
                 if (授权Data.spaceurl == 官方_API接口)
                 {
                     if (UnrealHub.Interface.Readandparse.读取_客户端_用户数据().user_id == 1)

@@ -25,7 +25,6 @@ namespace UnrealHub.Procedure
 
         public async void 读取所有的应用保存本地(string 分类表, string 数据文件路径)
         {
-            LogonDATA LoginData = new LogonDATA();
             string apiToken;
             string tableName = 分类表;
 
@@ -59,7 +58,6 @@ namespace UnrealHub.Procedure
                         if (result.message == "1")
                         {
 
-                            Readandparse read = new Readandparse();
                             Readandparse.保存_加密文件(json, 数据文件路径);
                         }
                         else
@@ -86,7 +84,6 @@ namespace UnrealHub.Procedure
 
         public async void 读取社区所有的应用保存本地(string 分类表, string 数据文件路径)
         {
-            LogonDATA LoginData = new LogonDATA();
 
             string tableName = 分类表;
 
@@ -115,7 +112,6 @@ namespace UnrealHub.Procedure
                         if (result.message == "1")
                         {
 
-                            Readandparse read = new Readandparse();
                             Readandparse.保存_加密文件(json, 数据文件路径);
                         }
                         else

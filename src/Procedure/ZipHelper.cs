@@ -29,7 +29,6 @@ namespace UnrealHub.Procedure
 
         public async Task ZipDirectory(string 压缩路径, string 保存压缩文件的路径, string strPassword, ProgressBar progressBar, Label 提示)
         {
-            APPInterface aPPInterface = new APPInterface();
             GARROLIAInterface garroLiaInterface = new GARROLIAInterface();
             Readandparse readandparse = new Readandparse();
 

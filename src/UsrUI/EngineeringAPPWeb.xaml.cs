@@ -92,8 +92,6 @@ namespace UnrealHub.UsrUI
         private void EngineeringAPPWeb_OnLoaded(object sender, RoutedEventArgs e)
         {
             GARROLIAInterface GARROLIA = new GARROLIAInterface();
-            APPInterface APP = new APPInterface();
-            Interface.Readandparse Readandparse = new Interface.Readandparse();
 
             if (MainWindow.游客==true)
             {
@@ -285,8 +283,6 @@ namespace UnrealHub.UsrUI
 
         public async Task 网络读取()
         {
-            GARROLIAInterface GARROLIA = new GARROLIAInterface();
-            APPInterface APP = new APPInterface();
             Interface.Readandparse Readandparse = new Interface.Readandparse();
             if (await Readandparse.定时器(GetRandomNumber()))
             {

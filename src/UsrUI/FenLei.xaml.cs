@@ -65,7 +65,6 @@ namespace UnrealHub.UsrUI
         
         private void FenLei_OnLoaded(object sender, RoutedEventArgs e)
         {
-            var readandparse = new Readandparse();
             var garroliaInterface = new GARROLIAInterface();
 
             // 按钮内容 must hold at least three comma-separated parts, Chinese label, table and type,
@@ -142,8 +141,6 @@ namespace UnrealHub.UsrUI
         {
             
             var garroliaInterface = new GARROLIAInterface();
-            var appInterface = new APPInterface();
-            var readandparse = new Readandparse();
             
 
             string 解密文件 = Readandparse.读取_加密文件(数据文件路径);

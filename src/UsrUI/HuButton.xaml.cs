@@ -32,8 +32,6 @@ namespace UnrealHub.UsrUI
         /// </summary>
         public void 按钮语言设置()
         {
-            
-            var garroliaInterface = new GARROLIAInterface();
             try
             {
                 if (MainWindow.语言 == "zh-CN")

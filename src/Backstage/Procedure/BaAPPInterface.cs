@@ -241,8 +241,6 @@ namespace UnrealHub.Backstage.Procedure
             {
                 using (var client = new HttpClient())
                 {
-                    APPInterface APPInterface = new APPInterface();
-                    GARROLIAInterface GARROLIAInterface = new GARROLIAInterface();
 
 
 
@@ -397,8 +395,6 @@ namespace UnrealHub.Backstage.Procedure
             {
                 using (var client = new HttpClient())
                 {
-                    APPInterface APPInterface = new APPInterface();
-                    GARROLIAInterface GARROLIAInterface = new GARROLIAInterface();
 
 
 
@@ -437,8 +433,6 @@ namespace UnrealHub.Backstage.Procedure
                 return false;
             }
 
-            var readandparse = new Readandparse();
-            var garroliaInterface = new GARROLIAInterface();
             string apiToken = Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
 
             try

@@ -108,8 +108,6 @@ namespace UnrealHub.Backstage.Procedure
         // 开发者查询指定的数据表是否存在方法
         public static async Task<bool> 开发者_查询用户指定的数据表是否存在Async(string 表名)
         {
-            // 创建用户数据
-            UnrealHub.Procedure.Parse.LogonDATA Logon = new UnrealHub.Procedure.Parse.LogonDATA();
             string apiToken = UnrealHub.Interface.Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
 
 
@@ -174,8 +172,6 @@ namespace UnrealHub.Backstage.Procedure
 
         public static async Task<bool> 开发者_查询客户端数据值是否存在Async(string 表, string 行名称, string 要查询的值)
         {
-            // 创建用户数据
-            UnrealHub.Procedure.Parse.LogonDATA Logon = new UnrealHub.Procedure.Parse.LogonDATA();
             string apiToken = UnrealHub.Interface.Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
            
 
@@ -228,8 +224,6 @@ namespace UnrealHub.Backstage.Procedure
 
         public static async Task<bool> 查询官方数据值是否存在(string 表, string 行名称, string 要查询的值)
         {
-            // 创建用户数据
-            UnrealHub.Procedure.Parse.LogonDATA Logon = new UnrealHub.Procedure.Parse.LogonDATA();
             string apiToken = UnrealHub.Procedure.GARROLIAInterface.官方_Token ?? string.Empty;
 
 
@@ -284,7 +278,6 @@ namespace UnrealHub.Backstage.Procedure
         // 服务器数据表通信方法
         public static async Task<bool> CreateDataTableAsync(string tableName, string actionType)
         {
-            var Logon = new UnrealHub.Interface.Readandparse();
             string apiToken = UnrealHub.Interface.Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
           
 
@@ -344,7 +337,6 @@ namespace UnrealHub.Backstage.Procedure
 
         public static async Task<bool> 初始化官方分享表(string tableName)
         {
-            var Logon = new UnrealHub.Interface.Readandparse();
             string apiToken = UnrealHub.Interface.Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
          
 
@@ -410,8 +402,6 @@ namespace UnrealHub.Backstage.Procedure
 
         public static async Task<bool> 创建删除数据表(string 表名 , string action)
         {
-            // 创建用户数据
-            UnrealHub.Procedure.Parse.LogonDATA Logon = new UnrealHub.Procedure.Parse.LogonDATA();
 
             try
             {
@@ -436,8 +426,6 @@ namespace UnrealHub.Backstage.Procedure
         {
 
 
-            // 创建用户数据
-            UnrealHub.Procedure.Parse.LogonDATA Logon = new UnrealHub.Procedure.Parse.LogonDATA();
             string apiToken = UnrealHub.Interface.Readandparse.读取_客户端_授权数据().spaceToken?.ToString() ?? string.Empty;
 
 

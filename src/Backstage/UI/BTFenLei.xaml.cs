@@ -49,7 +49,6 @@ namespace UnrealHub.Backstage.UI
 
             try
             {
-                variable variable = new variable();
                 Backstage.BTFenLei = this;
                 // The table name is "GARROLIA" plus the folder, e.g. "news" gives "ITCGnews".
                 string 数据库表名 = $"GARROLIA" + 解析完成[1];
@@ -78,7 +77,6 @@ namespace UnrealHub.Backstage.UI
 
         private async void BTFenLei_OnLoaded(object sender, RoutedEventArgs e)
         {
-            variable variable = new variable();
             char[] 分割中文和字母名称 = new char[] { ',' };
             // 按钮内容 must hold at least a name and a folder before load.
             string[] 解析完成 = 按钮内容.Split(分割中文和字母名称);
@@ -98,12 +96,6 @@ namespace UnrealHub.Backstage.UI
         // 删除分类按钮
         private async void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            // 初始化接口
-            Backstage.Procedure.BaMyMySql BaMyMySql= new UnrealHub.Backstage.Procedure.BaMyMySql();  //拥有操作数据库功能
-            Procedure.BaAPPInterface BaAPPInterface = new Procedure.BaAPPInterface ();  //拥有操作服务器接口
-            variable variable = new variable();
-            Interface.Readandparse readandparse = new Interface.Readandparse();
-
             MessageBoxResult vr = MessageBox.Show("删除将无法恢复！确定删除分类吗？", "警告！", MessageBoxButton.YesNo, MessageBoxImage.Warning);
             // 如果点击了是按钮
             if (vr == MessageBoxResult.Yes)

@@ -52,7 +52,6 @@ namespace UnrealHub.Backstage.UI
         /// </summary>
         private void MolecularUI_OnLoaded(object sender, RoutedEventArgs e)
         {
-            GARROLIAInterface it = new GARROLIAInterface();
             名称.Content = 数据内容中文名;
             文件夹.Content = 数据内容字母英文;
         }
@@ -75,7 +74,6 @@ namespace UnrealHub.Backstage.UI
         }
         private async void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            APPInterface ap = new APPInterface();
             GARROLIAInterface itp = new GARROLIAInterface();
 
             Readandparse readandparse = new Readandparse();//读取和解析
