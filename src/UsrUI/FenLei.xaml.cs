@@ -76,7 +76,7 @@ namespace UnrealHub.UsrUI
             表名字 = parts[1];                            // 获取第二个部分，表名字
             类型 = parts[2];                          // 获取第三个部分 (类型)
         
-            ((ContentControl)按钮).Content = 中文名字;
+            按钮.Content = 中文名字;
                     
             // The same path is rebuilt in 所有应用保存本地, so both must stay in step.
             数据文件路径 = garroliaInterface.数据文件夹路径 + "\\" + 表名字 + ".appdata";

@@ -36,42 +36,42 @@ namespace UnrealHub.UsrUI
             {
                 if (MainWindow.语言 == "zh-CN")
                 {
-                    ((ContentControl)按钮).Content = 按钮内容;
+                    按钮.Content = 按钮内容;
                     return;
                 }
 
                 // Keys must match 按钮内容 exactly, including case and the "Hub" and "SDK" prefixes.
                 if (按钮内容 == "我的应用")
                 {
-                    ((ContentControl)按钮).Content = "My Apps";
+                    按钮.Content = "My Apps";
                 }
                 else if (按钮内容 == "应用首页")
                 {
-                    ((ContentControl)按钮).Content = "App Home";
+                    按钮.Content = "App Home";
                 }
                 else if (按钮内容 == "Hub官网")
                 {
-                    ((ContentControl)按钮).Content = "Hub Official";
+                    按钮.Content = "Hub Official";
                 }
                 else if (按钮内容 == "知识库")
                 {
-                    ((ContentControl)按钮).Content = "Know ledge Base";
+                    按钮.Content = "Know ledge Base";
                 }
                 else if (按钮内容 == "请登录")
                 {
-                    ((ContentControl)按钮).Content = "Login Prompt";
+                    按钮.Content = "Login Prompt";
                 }
                 else if (按钮内容 == "SDK下载")
                 {
-                    ((ContentControl)按钮).Content = "SDK Download";
+                    按钮.Content = "SDK Download";
                 }
                 else if (按钮内容 == "用户中心")
                 {
-                    ((ContentControl)按钮).Content = "User Center";
+                    按钮.Content = "User Center";
                 }
                 else if (按钮内容 == "社区分享")
                 {
-                    ((ContentControl)按钮).Content = "Community Sharing";
+                    按钮.Content = "Community Sharing";
                 }
                 
             }

@@ -144,7 +144,7 @@ app.MapPost(api + "ReadALLContentsTable", async (HttpRequest request) =>
     {
         var rows = Table(Field(body, "database_name"), "GARROLIA" + Field(body, "table_name"));
         if (rows == null || rows.Count == 0) return Results.Json(new { success = true, message = "0", data = "" });
-        return Results.Json(new { success = true, message = "1", data = new JsonArray(rows.Select(row => (JsonNode)row.DeepClone()).ToArray()).ToJsonString() });
+        return Results.Json(new { success = true, message = "1", data = new JsonArray(rows.Select(row => row.DeepClone()).ToArray()).ToJsonString() });
     }
 });
 
