@@ -304,7 +304,7 @@ namespace UnrealHub.Interface
             }
         }
 
-        public static string 解密解密(string data, bool 解密)
+        public static string 加密解密(string data, bool 解密)
         {
             if (string.IsNullOrEmpty(data))
             {
@@ -543,7 +543,7 @@ namespace UnrealHub.Interface
             public string insert_id { get; set; }
         }
 
-        public static async Task<bool> 创建应用(string josn, string 文件服务器, string 数据表名称, string 库名字)
+        public static async Task<bool> 创建应用(string json, string 文件服务器, string 数据表名称, string 库名字)
         {
             string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
@@ -558,7 +558,7 @@ namespace UnrealHub.Interface
                         Token = token,
                         db = 库名字,
                         table = 数据表名称,
-                        json_content = josn,
+                        json_content = json,
                     };
 
                     var content = new StringContent(
@@ -598,7 +598,7 @@ namespace UnrealHub.Interface
             }
         }
 
-        public static async Task<bool> 修改应用(string josn, string name, string 文件服务器, string 数据表名称, string 库名字)
+        public static async Task<bool> 修改应用(string json, string name, string 文件服务器, string 数据表名称, string 库名字)
         {
             string token = Readandparse.读取_客户端_授权数据()?.spaceToken?.ToString() ?? string.Empty;
 
@@ -613,7 +613,7 @@ namespace UnrealHub.Interface
                         Token = token,
                         db = 库名字,
                         table = 数据表名称,
-                        json_content = josn,
+                        json_content = json,
                         name = name,
 
                     };

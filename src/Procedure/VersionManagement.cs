@@ -14,21 +14,21 @@ namespace UnrealHub.Procedure
             string[] Versionsplit;
             Versionsplit = Version_1.Split('.');
 
-            int One = int.Parse(Versionsplit[0]);
-            int Two = int.Parse(Versionsplit[1]);
-            int Three = int.Parse(Versionsplit[2]);
+            int Major = int.Parse(Versionsplit[0]);
+            int Minor = int.Parse(Versionsplit[1]);
+            int Patch = int.Parse(Versionsplit[2]);
 
-            if (Three == 99)
+            if (Patch == 99)
             {
-                if (Two == 99)
+                if (Minor == 99)
                 {
-                    if (One < 2050) { One++; Two = 0; Three = 0; };
+                    if (Major < 2050) { Major++; Minor = 0; Patch = 0; };
                 }
-                else { Two++; Three = 0; };
+                else { Minor++; Patch = 0; };
             }
-            else { Three++; };
+            else { Patch++; };
 
-            return $"{One}.{Two}.{Three}";
+            return $"{Major}.{Minor}.{Patch}";
         }
 
 

@@ -205,7 +205,7 @@ namespace UnrealHub.UsrUI
 
 
 
-                    var AppRumtyItemJson = new
+                    var AppRuntimeItemJson = new
                     {
                         中文名字,//程序名字
                         英文名字,//程序英文名字
@@ -236,7 +236,7 @@ namespace UnrealHub.UsrUI
                         
                     };
                     var Serializerjson = new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore, Formatting = Newtonsoft.Json.Formatting.None };//使序列化后的 JSON 字符串存储为没有缩进的单行文本
-                    string json2 = Newtonsoft.Json.JsonConvert.SerializeObject(AppRumtyItemJson, Serializerjson);
+                    string json2 = Newtonsoft.Json.JsonConvert.SerializeObject(AppRuntimeItemJson, Serializerjson);
                     应用数据 = APPInterface.清除空格(json2).Replace("\r", "");
 
                     解压保存路径 = Path.Combine(GARROLIA.程序根路径, "SamplingPacket", 分类表);
@@ -245,11 +245,11 @@ namespace UnrealHub.UsrUI
 
 
                     // 创建目录如果不存在
-                    string uyrig = Path.Combine(GARROLIA.程序根路径, "SamplingPacket", 分类表, 英文名字, 英文名字 + "Data");
+                    string 数据目录 = Path.Combine(GARROLIA.程序根路径, "SamplingPacket", 分类表, 英文名字, 英文名字 + "Data");
 
-                    if (!Directory.Exists(uyrig))
+                    if (!Directory.Exists(数据目录))
                     {
-                        Directory.CreateDirectory(APPInterface.清除空格(uyrig));
+                        Directory.CreateDirectory(APPInterface.清除空格(数据目录));
                     }
 
 

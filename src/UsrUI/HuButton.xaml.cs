@@ -89,9 +89,9 @@ namespace UnrealHub.UsrUI
             
         }
 
-        public void 设置UI状态(Boolean a)
+        public void 设置UI状态(Boolean 选中)
         {
-            if (a)
+            if (选中)
             {
                 按钮状态.Visibility = Visibility.Visible;
             }

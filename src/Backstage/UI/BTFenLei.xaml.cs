@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using UnrealHub.Backstage.Procedure;
-using variable = UnrealHub.Procedure.GARROLIAInterface;
+using UnrealHub.Procedure;
 
 namespace UnrealHub.Backstage.UI
 {
@@ -96,9 +96,9 @@ namespace UnrealHub.Backstage.UI
         // 删除分类按钮
         private async void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            MessageBoxResult vr = MessageBox.Show("删除将无法恢复！确定删除分类吗？", "警告！", MessageBoxButton.YesNo, MessageBoxImage.Warning);
+            MessageBoxResult result = MessageBox.Show("删除将无法恢复！确定删除分类吗？", "警告！", MessageBoxButton.YesNo, MessageBoxImage.Warning);
             // 如果点击了是按钮
-            if (vr == MessageBoxResult.Yes)
+            if (result == MessageBoxResult.Yes)
             {
                 // 再次获取一次远程数据
                 var 远程数据 = await UnrealHub.Backstage.Procedure.BaAPPInterface.读取_开发者_Hub数据("space_sort", Interface.Readandparse.读取_管理_验证文件().user_id);
@@ -114,7 +114,7 @@ namespace UnrealHub.Backstage.UI
                 string 去掉要删除的项目 = Backstage.读取网络存储分类列表.Replace($"{按钮内容}/", "");
 
                 // 在这里先删除数据库
-                if (!await BaMyMySql.创建删除数据表((文件夹.Content).ToString(), variable.删除表))
+                if (!await BaMyMySql.创建删除数据表((文件夹.Content).ToString(), GARROLIAInterface.删除表))
                 {
                     // 如果没有存在，显示报错.
                     MessageBox.Show("删除数据表失败！", "错误！");
@@ -149,7 +149,7 @@ namespace UnrealHub.Backstage.UI
                 }
                 UnrealHub.Procedure.Parse.Hub授权 hub授权读取分类 = Newtonsoft.Json.JsonConvert.DeserializeObject<UnrealHub.Procedure.Parse.Hub授权>(data);
                 Backstage.读取网络存储分类列表 = hub授权读取分类.spacedata;
-                Interface.Readandparse.保存_加密文件(Backstage.读取网络存储分类列表, variable.客户端_主菜单分类);
+                Interface.Readandparse.保存_加密文件(Backstage.读取网络存储分类列表, GARROLIAInterface.客户端_主菜单分类);
                 Backstage.加载分类列表();
 
             }

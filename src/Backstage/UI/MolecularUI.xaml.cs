@@ -74,15 +74,15 @@ namespace UnrealHub.Backstage.UI
         }
         private async void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            GARROLIAInterface itp = new GARROLIAInterface();
+            GARROLIAInterface garroliaInterface = new GARROLIAInterface();
 
             Readandparse readandparse = new Readandparse();//读取和解析
 
             string 截取公共数据表 = 分类表;
 
-            if (分类表.Contains(itp.重复数据表区分符))
+            if (分类表.Contains(garroliaInterface.重复数据表区分符))
             {
-               截取公共数据表= readandparse.截取指定字符串内容的前面部分(分类表, itp.重复数据表区分符);
+               截取公共数据表= readandparse.截取指定字符串内容的前面部分(分类表, garroliaInterface.重复数据表区分符);
             }
 
             // Nothing is deleted unless the user answers Yes.
