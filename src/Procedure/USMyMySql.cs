@@ -25,13 +25,10 @@ namespace UnrealHub.Procedure
 
         public async void 读取所有的应用保存本地(string 分类表, string 数据文件路径)
         {
-            string apiToken;
-            string tableName = 分类表;
-
             // 调用 API 读取用户应用
             var spaceData = Readandparse.读取_客户端_授权数据();
 
-            apiToken = spaceData.spaceToken?.ToString() ?? string.Empty;
+            string apiToken = spaceData.spaceToken?.ToString() ?? string.Empty;
 
             try
             {
@@ -42,7 +39,7 @@ namespace UnrealHub.Procedure
                     {
                         Token = apiToken,
                         database_name = Readandparse.读取_客户端_配置().DatabaseName,
-                        table_name = tableName
+                        table_name = 分类表
                     };
 
                     var jsonContent = new StringContent(JsonConvert.SerializeObject(requestData), Encoding.UTF8, "application/json");
@@ -84,9 +81,6 @@ namespace UnrealHub.Procedure
 
         public async void 读取社区所有的应用保存本地(string 分类表, string 数据文件路径)
         {
-
-            string tableName = 分类表;
-
             try
             {
                 using (HttpClient client = new HttpClient())
@@ -96,7 +90,7 @@ namespace UnrealHub.Procedure
                     {
                         Token = GARROLIAInterface.官方_Token,
                         database_name = GARROLIAInterface.官方_数据库名字,
-                        table_name = tableName
+                        table_name = 分类表
                     };
 
                     var jsonContent = new StringContent(JsonConvert.SerializeObject(requestData), Encoding.UTF8, "application/json");

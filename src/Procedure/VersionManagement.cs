@@ -10,9 +10,7 @@ namespace UnrealHub.Procedure
 
         public static string 自动版本管理(string Version)
         {
-            string Version_1 = Version;
-            string[] Versionsplit;
-            Versionsplit = Version_1.Split('.');
+            string[] Versionsplit = Version.Split('.');
 
             int Major = int.Parse(Versionsplit[0]);
             int Minor = int.Parse(Versionsplit[1]);

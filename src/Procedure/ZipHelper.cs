@@ -22,9 +22,7 @@ namespace UnrealHub.Procedure
         public bool 文件夹内是否包含指定的文件类型(string 路径, string 类型)
         {
             string[] files = Directory.GetFiles(路径);
-            bool containsExeFile = files.Any(file => Path.GetExtension(file).Equals(类型, StringComparison.OrdinalIgnoreCase));
-
-            return containsExeFile;
+            return files.Any(file => Path.GetExtension(file).Equals(类型, StringComparison.OrdinalIgnoreCase));
         }
 
         public async Task ZipDirectory(string 压缩路径, string 保存压缩文件的路径, string strPassword, ProgressBar progressBar, Label 提示)
@@ -57,10 +55,6 @@ namespace UnrealHub.Procedure
             }
 
             string libPath = garroLiaInterface.程序根路径 + "7Zip\\7z.exe";  // 7-Zip压缩可执行路径
-            // Path.Combine with one argument returns it unchanged, so this is the full .zip path
-            // built above.
-            string 保存路径 = Path.Combine(保存压缩文件的路径); // 最终压缩文件保存目录
-
             Directory.CreateDirectory(临时目录);
 
             CopyDirectory(压缩路径, 临时目录); // 复制源文件夹到临时目录
@@ -73,7 +67,7 @@ namespace UnrealHub.Procedure
             // be the compression folder, not the copy inside it.
             process.StartInfo.ArgumentList.Add("a");
             process.StartInfo.ArgumentList.Add("-tzip");
-            process.StartInfo.ArgumentList.Add(保存路径);
+            process.StartInfo.ArgumentList.Add(保存压缩文件的路径); // 最终压缩文件保存路径
             process.StartInfo.ArgumentList.Add("*"); // *表示压缩上级目录中的所有文件和文件夹
             if (!string.IsNullOrEmpty(strPassword))
             {

@@ -236,8 +236,7 @@ namespace UnrealHub.UsrUI
                         
                     };
                     var Serializerjson = new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore, Formatting = Newtonsoft.Json.Formatting.None };//使序列化后的 JSON 字符串存储为没有缩进的单行文本
-                    string json2 = Newtonsoft.Json.JsonConvert.SerializeObject(AppRuntimeItemJson, Serializerjson);
-                    应用数据 = APPInterface.清除空格(json2).Replace("\r", "");
+                    应用数据 = APPInterface.清除空格(Newtonsoft.Json.JsonConvert.SerializeObject(AppRuntimeItemJson, Serializerjson)).Replace("\r", "");
 
                     解压保存路径 = Path.Combine(GARROLIA.程序根路径, "SamplingPacket", 分类表);
 
