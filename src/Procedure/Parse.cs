@@ -627,7 +627,7 @@ namespace UnrealHub.Procedure
 
 
 
-            // 新增静态方法，将 Dictionary<string, object> 转为 应用参数解析参数 类的实例
+            // 将 Dictionary<string, object> 转为 应用参数解析参数 类的实例
             public static 应用参数解析参数 从字典解析(Dictionary<string, object> 数据字典)
             {
                 return new 应用参数解析参数
