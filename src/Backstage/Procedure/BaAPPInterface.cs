@@ -473,9 +473,9 @@ namespace UnrealHub.Backstage.Procedure
                             {
                                 try
                                 {
-                                    var result2 = await 递归删除文件夹(名字, 数据服务器地址);
+                                    var 删除结果 = await 递归删除文件夹(名字, 数据服务器地址);
 
-                                    if (result2)
+                                    if (删除结果)
                                     {
                                         System.Windows.MessageBox.Show("删除成功！");
                                         return await 创建开发者根文件夹(名字, 数据服务器地址);
