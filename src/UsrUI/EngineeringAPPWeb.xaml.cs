@@ -376,6 +376,7 @@ namespace UnrealHub.UsrUI
                             版本显示.Content = Interface.Readandparse.直接读取文件内容(本地程序版本文);
 
                             启动按钮.Content = 版本显示.Content.ToString() == 版本 ? "启动" : "有更新! " + 版本;
+                            启动按钮.IsEnabled = true;
                         }
 
 
@@ -392,6 +393,7 @@ namespace UnrealHub.UsrUI
                         else
                         {
                             启动按钮.Content = "需要重装!";
+                            启动按钮.IsEnabled = true;
                         }
                     }
                 }
@@ -455,12 +457,6 @@ namespace UnrealHub.UsrUI
                         }
                     }
                 }
-            }
-
-            // 未安装时上面的分支已设置按钮状态
-            if (Interface.Readandparse.文件是否存在(本地程序路径))
-            {
-                启动按钮.IsEnabled = true;
             }
 
         }
