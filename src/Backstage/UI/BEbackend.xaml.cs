@@ -37,7 +37,7 @@ namespace UnrealHub.Backstage.UI
         }
 
         // 读取失败时提示并返回 false，分类列表保持不变
-        private async Task<bool> 读取分类列表Async()
+        public async Task<bool> 读取分类列表Async()
         {
             var data = await BaAPPInterface.读取_开发者_Hub数据("space_sort", Readandparse.读取_管理_验证文件().user_id);
             if (data == null)

@@ -101,14 +101,10 @@ namespace UnrealHub.Backstage.UI
             if (result == MessageBoxResult.Yes)
             {
                 // 再次获取一次远程数据
-                var 远程数据 = await UnrealHub.Backstage.Procedure.BaAPPInterface.读取_开发者_Hub数据("space_sort", Interface.Readandparse.读取_管理_验证文件().user_id);
-                if (远程数据 == null)
+                if (!await Backstage.读取分类列表Async())
                 {
-                    MessageBox.Show("读取分类列表失败！", "错误！");
                     return;
                 }
-                UnrealHub.Procedure.Parse.Hub授权 hub授权 = Newtonsoft.Json.JsonConvert.DeserializeObject<UnrealHub.Procedure.Parse.Hub授权>(远程数据);
-                Backstage.读取网络存储分类列表 = hub授权.spacedata;
 
                 // 去掉即将删除的项目
                 string 去掉要删除的项目 = Backstage.读取网络存储分类列表.Replace($"{按钮内容}/", "");
@@ -141,14 +137,10 @@ namespace UnrealHub.Backstage.UI
 
                 // The list is read back from the server, not taken from the local edit, before it
                 // is saved and reloaded.
-                var data = await UnrealHub.Backstage.Procedure.BaAPPInterface.读取_开发者_Hub数据("space_sort", Interface.Readandparse.读取_管理_验证文件().user_id);
-                if (data == null)
+                if (!await Backstage.读取分类列表Async())
                 {
-                    MessageBox.Show("读取分类列表失败！", "错误！");
                     return;
                 }
-                UnrealHub.Procedure.Parse.Hub授权 hub授权读取分类 = Newtonsoft.Json.JsonConvert.DeserializeObject<UnrealHub.Procedure.Parse.Hub授权>(data);
-                Backstage.读取网络存储分类列表 = hub授权读取分类.spacedata;
                 Interface.Readandparse.保存_加密文件(Backstage.读取网络存储分类列表, GARROLIAInterface.客户端_主菜单分类);
                 Backstage.加载分类列表();
 
